@@ -33,7 +33,7 @@ namespace BriteZa.SpaceMouse.Navigation3D
 
             if (marshalerData != null)
             {
-                ((System.IDisposable)marshalerData).Dispose();
+                marshalerData.Dispose();
             }
         }
 
